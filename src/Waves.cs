@@ -1,0 +1,65 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class Waves : MonoBehaviour
+{
+    public float scale = 0.01f;
+	public float speed = 1.0f;
+	public float power;
+	public GameObject river;
+	public GameObject river2;
+	public GameObject lake;
+	public GameObject water;
+    public Mesh Meshtileriver;
+	public Mesh Meshtileriver2;
+	public Mesh Meshtilelake;
+    public Mesh Meshtilewater;
+    /// <summary>
+    /// Base vertex positions captured once so each frame offsets from rest, not from the previous
+    /// frame.
+    /// </summary>
+    private Vector3[] heightriver;
+	private Vector3[] heightriver2;
+	private Vector3[] heightlake;
+    private Vector3[] heightwater;
+    public void Start()
+    {
+        Meshtileriver = river.GetComponent < MeshFilter >().mesh;
+		Meshtileriver2 = river2.GetComponent < MeshFilter >().mesh;
+		Meshtilelake = lake.GetComponent < MeshFilter >().mesh;
+        Meshtilewater = water.GetComponent < MeshFilter >().mesh;
+    }
+    public void Update()
+    {
+		if (heightriver == null)
+            heightriver = Meshtileriver.vertices;
+		if (heightriver2 == null)
+			heightriver2 = Meshtileriver2.vertices;
+		if (heightlake == null)
+			heightlake = Meshtilelake.vertices;
+        if (heightwater == null)
+            heightwater = Meshtilewater.vertices;
+		// Only the river vertices are animated; all four meshes receive this array, so they must
+		// share its vertex count.
+		Vector3[] vertices = new Vector3[heightriver.Length];
+		for (int i = 0; i < vertices.Length; i++)
+		{
+			Vector3 newheightriver = heightriver[i];
+			// Sine phase depends on position, so vertices rise at different times, amplitude
+			// scale.
+			newheightriver.y += Mathf.Sin(Time.time * speed + heightriver[i].x + heightriver[i].y + heightriver[i].z) * scale;
+				// Perlin term adds a slowly shifting bump scaled by power; zero power disables it.
+				newheightriver.y += Mathf.PerlinNoise(heightriver[i].x, heightriver[i].y + Mathf.Sin(Time.time*0.1f)) * power;
+			vertices[i] = newheightriver;
+		}
+		Meshtileriver.vertices = vertices;
+		Meshtileriver2.vertices = vertices;
+		Meshtilelake.vertices = vertices;
+        Meshtilewater.vertices = vertices;
+		Meshtileriver.RecalculateNormals();
+		Meshtileriver2.RecalculateNormals();
+		Meshtilelake.RecalculateNormals();
+        Meshtilewater.RecalculateNormals();
+    }
+}
