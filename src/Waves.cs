@@ -40,26 +40,29 @@ public class Waves : MonoBehaviour
 			heightlake = Meshtilelake.vertices;
         if (heightwater == null)
             heightwater = Meshtilewater.vertices;
-		// Only the river vertices are animated; all four meshes receive this array, so they must
-		// share its vertex count.
-		Vector3[] vertices = new Vector3[heightriver.Length];
-		for (int i = 0; i < vertices.Length; i++)
-		{
-			Vector3 newheightriver = heightriver[i];
-			// Sine phase depends on position, so vertices rise at different times, amplitude
-			// scale.
-			newheightriver.y += Mathf.Sin(Time.time * speed + heightriver[i].x + heightriver[i].y + heightriver[i].z) * scale;
-				// Perlin term adds a slowly shifting bump scaled by power; zero power disables it.
-				newheightriver.y += Mathf.PerlinNoise(heightriver[i].x, heightriver[i].y + Mathf.Sin(Time.time*0.1f)) * power;
-			vertices[i] = newheightriver;
-		}
-		Meshtileriver.vertices = vertices;
-		Meshtileriver2.vertices = vertices;
-		Meshtilelake.vertices = vertices;
-        Meshtilewater.vertices = vertices;
+		// Each mesh is animated from its own rest positions.
+		Meshtileriver.vertices = Animate(heightriver);
+		Meshtileriver2.vertices = Animate(heightriver2);
+		Meshtilelake.vertices = Animate(heightlake);
+        Meshtilewater.vertices = Animate(heightwater);
 		Meshtileriver.RecalculateNormals();
 		Meshtileriver2.RecalculateNormals();
 		Meshtilelake.RecalculateNormals();
         Meshtilewater.RecalculateNormals();
+    }
+    Vector3[] Animate(Vector3[] rest)
+    {
+		Vector3[] vertices = new Vector3[rest.Length];
+		for (int i = 0; i < vertices.Length; i++)
+		{
+			Vector3 newheightriver = rest[i];
+			// Sine phase depends on position, so vertices rise at different times, amplitude
+			// scale.
+			newheightriver.y += Mathf.Sin(Time.time * speed + rest[i].x + rest[i].y + rest[i].z) * scale;
+				// Perlin term adds a slowly shifting bump scaled by power; zero power disables it.
+				newheightriver.y += Mathf.PerlinNoise(rest[i].x, rest[i].y + Mathf.Sin(Time.time*0.1f)) * power;
+			vertices[i] = newheightriver;
+		}
+		return vertices;
     }
 }
