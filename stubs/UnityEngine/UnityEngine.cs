@@ -30,8 +30,8 @@ namespace UnityEngine
 
 	public class GameObject : Object
 	{
-		internal static readonly List<GameObject> scene = new List<GameObject>();
-		internal readonly List<Component> components = new List<Component>();
+		internal static readonly List<GameObject> scene = new();
+		internal readonly List<Component> components = new();
 		public Transform transform;
 		public bool activeSelf { get; private set; } = true;
 
@@ -73,19 +73,19 @@ namespace UnityEngine
 	public class Transform : Component
 	{
 		public Vector3 position;
-		public Quaternion rotation = Quaternion.identity;
+		public Quaternion rotation;
 	}
 
 	public class Renderer : Component
 	{
-		public Material material = new Material();
+		public Material material = new();
 		public bool enabled = true;
 	}
 
 	public class Material : Object
 	{
-		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-		readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
+		readonly Dictionary<string, Vector2> offsets = new();
+		readonly Dictionary<string, Vector2> scales = new();
 		public Texture2D mainTexture;
 		public Color color = new Color(1, 1, 1, 1);
 
@@ -101,19 +101,19 @@ namespace UnityEngine
 
 	public class MeshFilter : Component
 	{
-		public Mesh mesh = new Mesh();
+		public Mesh mesh = new();
 	}
 
 	public class Mesh : Object
 	{
-		Vector3[] stored = new Vector3[0];
+		Vector3[] stored = [];
 		public Vector3[] vertices { get => (Vector3[])stored.Clone(); set => stored = (Vector3[])value.Clone(); }
 		public void RecalculateNormals() { }
 	}
 
 	public class ParticleEmitter : Component
 	{
-		Particle[] alive = new Particle[0];
+		Particle[] alive = [];
 		public float maxEnergy;
 		// A particle written back with no energy left is gone, as in the engine.
 		public Particle[] particles { get => (Particle[])alive.Clone(); set => alive = value.Where(p => p.energy > 0).ToArray(); }
