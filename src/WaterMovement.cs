@@ -21,8 +21,7 @@ public class WaterMovement : MonoBehaviour
 
 	void Start ()
     {
-        bool istrue = true;
-		if (underwater == istrue)
+		if (underwater)
         {
 			GetComponent<Renderer>().material.mainTexture = underwatertexture;
 			distor = distorsionScale;
@@ -31,13 +30,12 @@ public class WaterMovement : MonoBehaviour
 
     void Update()
     {
-        bool istrue = true;
         // a "speed" value of 0.1 looks pretty good on screen
         float offsetx = Time.time * scrollSpeedx;
         float offsety = Time.time * scrollSpeedy;
 
 
-        if (distorsion == istrue && !underwater)
+        if (distorsion && !underwater)
         {
             // Fixed noise x coordinate with slow time drift; the result lies roughly in 0..1.
             float scaledistor = Mathf.PerlinNoise(0xFFFF, Time.time * 0.01f);
@@ -47,7 +45,7 @@ public class WaterMovement : MonoBehaviour
 			    distor = Mathf.Lerp(distorsionScale - distorsionScale / 100 * 1, distorsionScale, scaledistor);
         }
         // Plain scrolling only runs when distortion is off or underwater is set.
-        if (distorsion == false || underwater == istrue)
+        if (distorsion == false || underwater)
         {
             // Apply Texture offset
             GetComponent<Renderer>().material.mainTextureOffset = new Vector2(offsetx, offsety);
@@ -79,7 +77,7 @@ public class WaterMovement : MonoBehaviour
             GetComponent<Renderer>().enabled = true;
         }
 
-		if (distorsion == istrue) {
+		if (distorsion) {
 
 			// Distortion mode can re-enable the renderer below, overriding the low-quality choice
 			// unless waterfallunder is off.
