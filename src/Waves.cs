@@ -55,13 +55,13 @@ public class Waves : MonoBehaviour
 		Vector3[] vertices = new Vector3[rest.Length];
 		for (int i = 0; i < vertices.Length; i++)
 		{
-			Vector3 newheightriver = rest[i];
+			Vector3 vertex = rest[i];
 			// Sine phase depends on position, so vertices rise at different times, amplitude
 			// scale.
-			newheightriver.y += Mathf.Sin(Time.time * speed + rest[i].x + rest[i].y + rest[i].z) * scale;
+			vertex.y += Mathf.Sin(Time.time * speed + rest[i].x + rest[i].y + rest[i].z) * scale;
 				// Perlin term adds a slowly shifting bump scaled by power; zero power disables it.
-				newheightriver.y += Mathf.PerlinNoise(rest[i].x, rest[i].y + Mathf.Sin(Time.time*0.1f)) * power;
-			vertices[i] = newheightriver;
+				vertex.y += Mathf.PerlinNoise(rest[i].x, rest[i].y + Mathf.Sin(Time.time*0.1f)) * power;
+			vertices[i] = vertex;
 		}
 		return vertices;
     }
